@@ -130,21 +130,15 @@ namespace Downloader
                 UseShellExecute = false,
                 CreateNoWindow = true
             };
-            // ArgumentList quotes each entry separately, so spaces in the URL or output path need
-            // no manual quoting.
-            ytDlpStartInfo.ArgumentList.Add(playlistUrl);
-            ytDlpStartInfo.ArgumentList.Add("-o");
-            // The playlist index prefix keeps the files in playlist order and apart when titles
-            // repeat.
-            ytDlpStartInfo.ArgumentList.Add($"{outputPath}/%(playlist_index)s - %(title)s.%(ext)s");
-            ytDlpStartInfo.ArgumentList.Add("--extract-audio");
-            ytDlpStartInfo.ArgumentList.Add("--audio-format");
-            ytDlpStartInfo.ArgumentList.Add("mp3");
-            ytDlpStartInfo.ArgumentList.Add("--audio-quality");
-            // On yt-dlp's 0 to 10 scale, 0 is the best variable bitrate.
-            ytDlpStartInfo.ArgumentList.Add("0");
-            ytDlpStartInfo.ArgumentList.Add("--ffmpeg-location");
-            ytDlpStartInfo.ArgumentList.Add(ffmpegPath);
+            // Arguments is one string: the URL, the output template and the ffmpeg path are quoted
+            // because they may hold spaces.
+            ytDlpStartInfo.Arguments = $"\"{playlistUrl}\" -o "
+                // The playlist index prefix keeps the files in playlist order and apart when titles
+                // repeat.
+                + $"\"{outputPath}/%(playlist_index)s - %(title)s.%(ext)s\""
+                // On yt-dlp's 0 to 10 scale, 0 is the best variable bitrate.
+                + " --extract-audio --audio-format mp3 --audio-quality 0"
+                + $" --ffmpeg-location \"{ffmpegPath}\"";
 
             // EnableRaisingEvents is required for Exited to fire.
             ytDlpProcess = new Process
