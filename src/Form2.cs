@@ -220,9 +220,8 @@ namespace Downloader
                     {
                         if (!IsDisposed)
                         {
-                            // The relative name resolves against the working directory, not
-                            // StartupPath.
-                            var player = new System.Media.SoundPlayer("song.wav");
+                            // song.wav sits next to the executable, whatever the working directory.
+                            var player = new System.Media.SoundPlayer(Path.Combine(Application.StartupPath, "song.wav"));
                             player.Play();
                             Close();
                         }
@@ -233,13 +232,13 @@ namespace Downloader
 
         private void Form2_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing while yt-dlp runs kills it. The cancel path has already nulled the process
-            // by the time it closes.
-            if (!isCancelled && ytDlpProcess != null && !ytDlpProcess.HasExited)
+            // Closing while yt-dlp runs kills it; an ended process is closed too. The cancel path
+            // has already nulled the process by the time it closes.
+            if (!isCancelled && ytDlpProcess != null)
             {
                 try
                 {
-                    ytDlpProcess.Kill();
+                    if (!ytDlpProcess.HasExited) ytDlpProcess.Kill();
                     ytDlpProcess.Close();
                     ytDlpProcess = null;
                 }
@@ -249,7 +248,7 @@ namespace Downloader
 
         private void btnCancel_Click_1(object sender, EventArgs e)
         {
-            var player = new System.Media.SoundPlayer("song.wav");
+            var player = new System.Media.SoundPlayer(Path.Combine(Application.StartupPath, "song.wav"));
 
             player.Play();
 
@@ -327,8 +326,11 @@ namespace Downloader
             string text = listBoxMusicasBaixadas.Items[e.Index].ToString();
             // Left + 40 is the 32-pixel icon plus an 8-pixel gap. Top + 6 sits the text inside the
             // 32-pixel row.
-            e.Graphics.DrawString(text, e.Font, new SolidBrush(e.ForeColor),
-                e.Bounds.Left + 40, e.Bounds.Top + 6);
+            using (var brush = new SolidBrush(e.ForeColor))
+            {
+                e.Graphics.DrawString(text, e.Font, brush,
+                    e.Bounds.Left + 40, e.Bounds.Top + 6);
+            }
         }
     }
 }
