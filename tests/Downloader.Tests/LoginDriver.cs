@@ -50,7 +50,9 @@ namespace Downloader.Tests
                         Items = ((ListBox)form2.Controls["listBoxMusicasBaixadas"]).Items.Cast<string>().ToArray();
                         WhileForm2Open(form2);
                     }
-                    else if (form2 != null || DateTime.Now > deadline)
+                    // LoginForm closes once Baixar has disposed Form2: closing it inside Form2's modal
+                    // loop leaves Mono's Application.Run running.
+                    else if (form2 != null && form2.IsDisposed || DateTime.Now > deadline)
                     {
                         Form2Closed = form2 != null && !form2Open;
                         LoginOpenAfterForm2 = !login.IsDisposed && login.Visible;
