@@ -47,7 +47,7 @@ namespace Downloader {
             btnCancel.TabIndex = 1;
             btnCancel.Text = "Concluir";
             btnCancel.UseVisualStyleBackColor = false;
-            btnCancel.Click += btnCancel_Click_1;
+            btnCancel.Click += btnCancel_Click;
             // 
             // labelMusicaAtual
             // 

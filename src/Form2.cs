@@ -246,7 +246,7 @@ namespace Downloader
             }
         }
 
-        private void btnCancel_Click_1(object sender, EventArgs e)
+        private void btnCancel_Click(object sender, EventArgs e)
         {
             var player = new System.Media.SoundPlayer(Path.Combine(Application.StartupPath, "song.wav"));
 
